@@ -1,4 +1,4 @@
-using HP.Omen.Core.Common.Events;
+using IXVEVO.Omen.Core.Common.Events;
 using System.Collections.ObjectModel;
 
 namespace SystemVitals.Models

@@ -1,9 +1,9 @@
 using System.Diagnostics.CodeAnalysis;
 
-using HP.Omen.Core.Common.Utilities;
-using HP.Omen.Core.Common;
+using IXVEVO.Omen.Core.Common.Utilities;
+using IXVEVO.Omen.Core.Common;
 
-using HP.Omen.Core.Common.Enums;
+using IXVEVO.Omen.Core.Common.Enums;
 
 namespace SystemVitals.Models
 {

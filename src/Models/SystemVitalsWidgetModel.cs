@@ -1,6 +1,6 @@
-using HP.Omen.Core.Common.Utilities;
-using HP.Omen.Core.Common;
-using HP.Omen.Core.Common.Enums;
+using IXVEVO.Omen.Core.Common.Utilities;
+using IXVEVO.Omen.Core.Common;
+using IXVEVO.Omen.Core.Common.Enums;
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -8,7 +8,7 @@ using System.Windows;
 
 using System.Threading.Tasks;
 using System.Diagnostics.CodeAnalysis;
-using static HP.Omen.Core.Common.Utilities.SystemAdvPerformanceHelper;
+using static IXVEVO.Omen.Core.Common.Utilities.SystemAdvPerformanceHelper;
 
 using SystemVitals;
 
