@@ -56,12 +56,15 @@ namespace SystemVitals.Tests
             Assert.True(config.CPU && config.RAM && config.FPS);
         }
 
-        [Fact]
-        public void LoadConfig_EmptyList_GivesOneEntryWithEveryReadingOn()
+        [Theory]
+        [InlineData("[]")]
+        [InlineData("")]
+        [InlineData("null")]
+        public void LoadConfig_NoEntries_GivesOneEntryWithEveryReadingOn(string content)
         {
             string path = new FileHandler()._SystemVitalsConfigPath;
             Directory.CreateDirectory(Path.GetDirectoryName(path));
-            File.WriteAllText(path, "[]");
+            File.WriteAllText(path, content);
 
             FileHandler.Config config = Assert.Single(new SystemVitalsWidgetModel().LoadConfig());
 

@@ -103,7 +103,8 @@ namespace SystemVitals.Models
                     string ret = reader.ReadToEnd();
                     fs.Close();
 
-                    return JsonConvert.DeserializeObject<List<Config>>(ret);
+                    // An empty file or the text "null" deserializes to null: return an empty list.
+                    return JsonConvert.DeserializeObject<List<Config>>(ret) ?? new List<Config>();
                 }
             }
 

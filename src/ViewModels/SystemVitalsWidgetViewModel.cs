@@ -156,7 +156,7 @@ namespace SystemVitals.ViewModels
 
         private async void UpdateSystemPerformance()
         {
-            var performanceItem = await _model.GetSystemPerformance().ConfigureAwait(false);
+            var performanceItem = await _model.GetSystemPerformance();
 
             var isLastExtendedStyle = IsLastExtendedStyle();
             var fpsItem = SystemPerformanceCollection.FirstOrDefault(x => x.MenuName.Equals("FPS"));
@@ -515,8 +515,8 @@ namespace SystemVitals.ViewModels
                         _gpu_temperature = message.SendParameter.ToString();
                         if (!_gpu_temperature.Equals("--"))
                         {
-                            // If the text is not an integer, the number becomes -1, but the text
-                            // still gets a unit appended below.
+                            // If the text is not an integer, the number becomes -1. In Celsius the
+                            // text still gets a unit appended below; in Fahrenheit it shows "--".
                             try
                             {
                                 _gpu_temperatureInt = Convert.ToInt32(message.SendParameter.ToString());
@@ -531,7 +531,7 @@ namespace SystemVitals.ViewModels
                             // raw text.
                             if (SystemVitalsWidgetModel._temperatureUnit == TemperatureUnit.Fahrenheit)
                             {
-                                _gpu_temperature = string.Concat(SystemPerformanceHelper.ConvertCtoF(_gpu_temperatureInt), Properties.Resources.Text_Temperature_Unit_F);
+                                _gpu_temperature = _gpu_temperatureInt == -1 ? "--" : string.Concat(SystemPerformanceHelper.ConvertCtoF(_gpu_temperatureInt), Properties.Resources.Text_Temperature_Unit_F);
                             }
                             else
                             {
