@@ -82,7 +82,7 @@ namespace SystemVitals.ViewModels
         /// <summary>
         /// Every TemperatureState used here has an entry, so the indexer lookups below do not miss.
         /// </summary>
-        public static readonly Dictionary<TemperatureState, SolidColorBrush> TemeratureColor = new Dictionary<TemperatureState, SolidColorBrush>{
+        public static readonly Dictionary<TemperatureState, SolidColorBrush> TemperatureColor = new Dictionary<TemperatureState, SolidColorBrush>{
             {TemperatureState.Normal, new SolidColorBrush(Color.FromArgb(255, 238, 238, 238))},
             {TemperatureState.Cool, new SolidColorBrush(Color.FromArgb(255, 15, 250, 132))},
             {TemperatureState.Warm, new SolidColorBrush(Color.FromArgb(255, 255, 163, 56))},
@@ -186,7 +186,7 @@ namespace SystemVitals.ViewModels
                 if (!_gpu_temperature.Equals("--"))
                 {
                     state = SystemPerformanceHelper.GetGpuTemperatureState(_deviceType, _gpu_temperatureInt);
-                    gpuItem.MenuColorEx = TemeratureColor[state];
+                    gpuItem.MenuColorEx = TemperatureColor[state];
                 }
                 UpdateStyle(ref isLastExtendedStyle, gpuItem);
             }
@@ -209,7 +209,7 @@ namespace SystemVitals.ViewModels
                                                                                                         (performanceItem.cpu_TemperatureInt > _cpu_Temperature_Threshold_1) ? TemperatureState.Hot :
                                                                                                                                              TemperatureState.Warm;
                 }
-                cpuItem.MenuColorEx = TemeratureColor[state];
+                cpuItem.MenuColorEx = TemperatureColor[state];
                 UpdateStyle(ref isLastExtendedStyle, cpuItem);
             }
 
