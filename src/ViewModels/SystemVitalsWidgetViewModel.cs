@@ -76,8 +76,8 @@ namespace SystemVitals.ViewModels
         private static int _gpu_temperatureInt = -1;
         private static string _gpu_percentage = "N/A";
         private static string _deviceType = "Notebook";
-        private static int _cpu_Temperature_Threshold_0 = 97;
-        private static int _cpu_Temperature_Threshold_1 = 100;
+        private static int _cpu_Temperature_Warm_Threshold = 97;
+        private static int _cpu_Temperature_Hot_Threshold = 100;
 
         /// <summary>
         /// Every TemperatureState used here has an entry, so the indexer lookups below do not miss.
@@ -201,12 +201,12 @@ namespace SystemVitals.ViewModels
                 // Normal colour.
                 if (performanceItem.cpu_TemperatureInt != -1)
                 {
-                    // Below threshold 0 is Cool, above threshold 1 is Hot, and the range in
+                    // Below the Warm threshold is Cool, above the Hot one is Hot, and the range in
                     // between, both ends included, is Warm. With the defaults 97 and 100, a
                     // reading of 96 is Cool, 97 to 100 is Warm and 101 is Hot. Pipe messages 6 and
                     // 7 can replace both thresholds.
-                    state = (performanceItem.cpu_TemperatureInt < _cpu_Temperature_Threshold_0) ? TemperatureState.Cool :
-                                                                                                        (performanceItem.cpu_TemperatureInt > _cpu_Temperature_Threshold_1) ? TemperatureState.Hot :
+                    state = (performanceItem.cpu_TemperatureInt < _cpu_Temperature_Warm_Threshold) ? TemperatureState.Cool :
+                                                                                                        (performanceItem.cpu_TemperatureInt > _cpu_Temperature_Hot_Threshold) ? TemperatureState.Hot :
                                                                                                                                              TemperatureState.Warm;
                 }
                 cpuItem.MenuColorEx = TemperatureColor[state];
@@ -599,7 +599,7 @@ namespace SystemVitals.ViewModels
                         // A payload that is not a number leaves the current threshold unchanged.
                         try
                         {
-                            _cpu_Temperature_Threshold_0 = Convert.ToInt32(message.SendParameter.ToString());
+                            _cpu_Temperature_Warm_Threshold = Convert.ToInt32(message.SendParameter.ToString());
                         }
                         catch
                         {
@@ -615,7 +615,7 @@ namespace SystemVitals.ViewModels
                     {
                         try
                         {
-                            _cpu_Temperature_Threshold_1 = Convert.ToInt32(message.SendParameter.ToString());
+                            _cpu_Temperature_Hot_Threshold = Convert.ToInt32(message.SendParameter.ToString());
                         }
                         catch
                         {
