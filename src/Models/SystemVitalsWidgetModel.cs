@@ -124,7 +124,7 @@ namespace SystemVitals.Models
                 {
                     // The task is not awaited, so the one-second pace of the loop does not depend
                     // on how long sampling takes.
-                    var gettingNetworkSpeedTask = Task.Run(async () => {
+                    Task.Run(async () => {
                         var net = await SystemPerformanceHelper.SamplingNetworkSpeedAsync().ConfigureAwait(false);
 
                         // Expects exactly [upload, download]. Any other count leaves the previous
@@ -196,16 +196,12 @@ namespace SystemVitals.Models
 
         public async Task<string> GetTemperature(OmenHsaConsts.SystemType systemType)
         {
-            var result = string.Empty;
-            result = await SystemPerformanceHelper.GetTemperature(systemType);
-
-            return result;
+            return await SystemPerformanceHelper.GetTemperature(systemType);
         }
 
         public async Task<double> GetPercentage(OmenHsaConsts.SystemType systemType)
         {
-            var result = await SystemPerformanceHelper.GetPercentage(systemType);
-            return result;
+            return await SystemPerformanceHelper.GetPercentage(systemType);
         }
 
         public string GetRamUsage()
