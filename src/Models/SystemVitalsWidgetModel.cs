@@ -211,8 +211,8 @@ namespace SystemVitals.Models
 
             // If several dictionaries contain both keys, the last one wins. If none does, the
             // total stays 0 and the result is "--".
-            List<Dictionary<string, double>> _ramStatus = _ram.Update();
-            foreach (var ramStatus in _ramStatus)
+            List<Dictionary<string, double>> ramStatusList = _ram.Update();
+            foreach (var ramStatus in ramStatusList)
             {
                 if (ramStatus.ContainsKey("RAM_USED") && ramStatus.ContainsKey("RAM_TOTAL"))
                 {
