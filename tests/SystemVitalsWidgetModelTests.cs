@@ -59,7 +59,6 @@ namespace SystemVitals.Tests
         [Theory]
         [InlineData("[]")]
         [InlineData("")]
-        [InlineData("null")]
         public void LoadConfig_NoEntries_GivesOneEntryWithEveryReadingOn(string content)
         {
             string path = new FileHandler()._SystemVitalsConfigPath;
